@@ -91,17 +91,20 @@ public class ManagerAchivment : MonoBehaviour {
     
     
     /// <summary>
-    /// Both branches award 10 XP and 10 gold, so isTank currently has no effect on the reward.
+    /// Both branches award 10 XP and 10 gold; isTank only chooses the achievement that counts it
+    /// (a tank brought down or an asset taken).
     /// </summary>
     public void OnTankBrought(bool isTank)
     {
         if (isTank)
         {
+            AchievementsManager.AddProgress(string_tank_brought, 1);
             AchievementsManager.AddXP(10);
             AchievementsManager.AddGold(10);
         }
         else
         {
+            AchievementsManager.AddProgress(string_Take_asset, 1);
             AchievementsManager.AddXP(10);
             AchievementsManager.AddGold(10);
         }

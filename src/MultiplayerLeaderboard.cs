@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Multiplayer;
 
 /// <summary>
-/// Fills textTable with eight rows from the daily top list: places 1 to 3, a "..." gap, two rows
+/// Fills textTable with nine rows from the daily top list: places 1 to 3, a "..." gap, two rows
 /// above the local player, the player, and two rows below.
 /// </summary>
 public class MultiplayerLeaderboard : MonoBehaviour {

@@ -295,8 +295,21 @@ public class Player : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Fires every Gun under the tank once per reload time; each addSpeedReload point fires 10%
+    /// more often, each addBulletDamage point adds one to the damage.
+    /// </summary>
     public void Shot()
     {
+        if (Time.time - lastSpeedReload < speedReload / (1f + 0.1f * addSpeedReload))
+            return;
+        lastSpeedReload = Time.time;
+        if (listGuns == null)
+            listGuns = GetComponentsInChildren<Gun>();
+        foreach (Gun gun in listGuns)
+        {
+            gun.Shot(bulletDamage + addBulletDamage, speedBullet);
+        }
     }
 
     private Gun[] listGuns;

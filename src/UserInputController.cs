@@ -3,8 +3,8 @@ using UnityEngine.EventSystems;
 using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
-/// Turns the tank toward a touched screen point or the second joystick, while the movement axes
-/// push the Rigidbody2D.
+/// Turns the tank toward a touched screen point or the second joystick, firing while it aims,
+/// while the movement axes push the Rigidbody2D.
 /// </summary>
 [RequireComponent(typeof(Player))]
 [RequireComponent(typeof(Rigidbody2D))]
@@ -71,6 +71,7 @@ public class UserInputController : MonoBehaviour
             engles = transform.eulerAngles;
             engles.z = Mathf.MoveTowardsAngle(engles.z, z, Time.deltaTime * speedAngle);
             transform.eulerAngles = engles;
+            player.Shot();
         }
 
 
@@ -94,7 +95,7 @@ public class UserInputController : MonoBehaviour
                 Vector3 end = ray.GetPoint(1);
 
                 // Задаем координаты из  Джаойстика
-                end.x += -joystick.delta.x;
+                end.x += joystick.delta.x;
                 end.y += joystick.delta.y;
 
                 // Определяем угол, куда смотреть
@@ -112,6 +113,7 @@ public class UserInputController : MonoBehaviour
                 engles = transform.eulerAngles;
                 engles.z = Mathf.MoveTowardsAngle(engles.z, z, Time.deltaTime * speedAngle);
                 transform.eulerAngles = engles;
+                player.Shot();
             }
         }
 

@@ -101,6 +101,11 @@ namespace UnityEngine
             get { return m_transform; }
         }
 
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
         public bool activeSelf
         {
             get { return m_active; }
@@ -230,6 +235,11 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return EngineHost.s_objects.Find(go => go.activeInHierarchy && go.tag == tag);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return EngineHost.s_objects.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
     }
 

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The main menu's buttons that are not panel switches (those are in SortMM).
+/// </summary>
+public class MainMenu : MonoBehaviour
+{
+    public void ShopButton_OnClick()
+    {
+        ShopUI.Show();
+    }
+}
