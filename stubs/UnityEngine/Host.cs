@@ -20,8 +20,8 @@ namespace UnityEngine
         // The addresses handed to Application.OpenURL.
         public static readonly List<string> OpenedURLs = new List<string>();
 
-        // Starts afresh: no scene, no prefabs, time at zero, and PlayerPrefs read from the given
-        // file (none: empty and kept in memory only).
+        // Starts afresh: no scene, no prefabs, time at zero, the host's settings back to their
+        // defaults, and PlayerPrefs read from the given file (none: empty and kept in memory only).
         public static void NewRun(string playerPrefsPath = null)
         {
             UnloadScene();
@@ -36,6 +36,8 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Input.s_axes.Clear();
             OpenedURLs.Clear();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Application.systemLanguage = SystemLanguage.English;
         }
 
         // As a change of scene: every object of the scene is destroyed; prefabs and PlayerPrefs stay.
