@@ -69,6 +69,9 @@ public class MetersCount : MonoBehaviour
             Vector2 v2 = new Vector2(listPosition[i + 1].x, listPosition[i + 1].y);
             distance += Vector3.Distance(v1, v2);
         }
+        // Cleared before reporting: a report can raise a level-up that swaps the model, whose
+        // disable calls this again.
+        listPosition.Clear();
         // Only the whole part is reported and the fraction carries over; 2.7 reports 2 and keeps
         // 0.7.
         int killKilo = Mathf.FloorToInt(distance);
@@ -77,6 +80,5 @@ public class MetersCount : MonoBehaviour
             distance = distance - killKilo;
             ManagerAchivment.instance.OnDriveMeters(killKilo);
         }
-        listPosition.Clear();
     }
 }
