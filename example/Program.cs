@@ -60,7 +60,7 @@ public static class Program
             {
                 float last;
                 if (tank && health.TryGetValue(tank, out last) && tank.Health < last - 0.01f)
-                    Say(string.Format("{0} is hit: health {1:0}", tank.name, tank.Health));
+                    Say(string.Format("{0} is hit: health {1:0.0}", tank.name, tank.Health));
                 if (tank)
                     health[tank] = tank.Health;
             }
