@@ -53,11 +53,12 @@ public class Game : MonoBehaviour
     private void OnLevelUp(int lvl)
     {
         int level = AchievementsManager.CurrentLvl + 1;
-        if (GetMainPlayer().isExclusive || managerMainPlayer.GetIndexModel(level) == m_indexModel)
+        int indexModel = managerMainPlayer.GetIndexModel(level);
+        if (GetMainPlayer().isExclusive || indexModel == m_indexModel)
             return;
 
         GameObject oldModel = m_model;
-        m_indexModel = managerMainPlayer.GetIndexModel(level);
+        m_indexModel = indexModel;
         m_model = managerMainPlayer.GetModel(level, Users.NickNameRealUser, oldModel.transform);
         oldModel.SetActive(false);
         performancePanel.OnChangePlayer(GetMainPlayer());
