@@ -9,4 +9,9 @@ public class MainMenu : MonoBehaviour
     {
         ShopUI.Show();
     }
+
+    public void LeaderboardButton_OnClick()
+    {
+        MultiplayerPanel.ShowLeaderboard();
+    }
 }

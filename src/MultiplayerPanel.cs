@@ -87,6 +87,7 @@ public class MultiplayerPanel : MonoBehaviour {
 	/// </summary>
 	public void Close()
 	{
+		AppInfo.Instance.Pause = false;
 		UIManager.Remove (canvas);
 		Destroy(gameObject);
 	}

@@ -21,11 +21,10 @@ public class LeaderboardTests : EngineTest
         Environment.SetEnvironmentVariable("LEADERBOARD_FILE", path);
     }
 
-    // The leaderboard's prefabs and list, the player at 500 XP; the panel opened.
-    private static MultiplayerPanel ShowBoard()
+    // The leaderboard's prefabs and list; the panel opened by the main menu's button.
+    private static MultiplayerPanel ShowBoard(MenuScene scene)
     {
         WriteTop();
-        AchievementsManager.AddXP(500);
         GameObject panel = EngineHost.Prefab("MultiplayerPanel", typeof(Canvas), typeof(MultiplayerPanel), typeof(MultiplayerLeaderboard));
         panel.GetComponent<MultiplayerLeaderboard>().textTable = EngineHost.Add("Table", panel.transform);
         GameObject line = EngineHost.Prefab("LineLeaderBoard");
@@ -34,21 +33,35 @@ public class LeaderboardTests : EngineTest
             EngineHost.Add(name, line.transform, typeof(Text));
         }
         line.transform.GetChild(1).gameObject.AddComponent<Image>();
-        MultiplayerPanel.ShowLeaderboard();
+        scene.mainMenu.LeaderboardButton_OnClick();
         return MultiplayerPanel.Instance;
     }
 
-    // Job 1: the panel pauses, comes to the front, fills its rows; Escape, Close, CloseLeaderBoard close it.
+    private static string[] Rows(MultiplayerPanel panel)
+    {
+        Transform table = panel.GetComponent<MultiplayerLeaderboard>().textTable.transform;
+        return Enumerable.Range(0, table.childCount).Select(i => string.Join("|", table.GetChild(i).GetComponentsInChildren<Text>().Select(t => t.text))).ToArray();
+    }
+
+    // Job 1: the menu's button opens the panel, which pauses, comes to the front and fills its rows, a new
+    // player's at the lowest place shown; Escape, Close, CloseLeaderBoard close it and lift the pause.
     [Fact]
     public void LeaderboardShowsTopAndPlayerAndCloses()
     {
-        Scenes.Menu();
-        MultiplayerPanel panel = ShowBoard();
-        Canvas canvas = panel.GetComponent<Canvas>();
+        MenuScene scene = Scenes.Menu();
+        MultiplayerPanel panel = ShowBoard(scene);
         Assert.True(AppInfo.Instance.Pause);
+        Assert.True(UIManager.isTopWindow(panel.GetComponent<Canvas>()));
+        Assert.Equal(new[] { "96.P6|0|60", "97.P5|0|50", "<color=\"red\">98.Player</color>|<color=\"red\">1</color>|<color=\"red\">0</color>", "99.P3|0|30", "100.P2|0|20" },
+            Rows(panel).Skip(4));
+        panel.Close();
+        EngineHost.Frame();
+        Assert.Equal(1f, Time.timeScale);
+
+        AchievementsManager.AddXP(500);
+        scene.mainMenu.LeaderboardButton_OnClick();
+        panel = MultiplayerPanel.Instance;
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(UIManager.isTopWindow(canvas));
-        Transform table = panel.GetComponent<MultiplayerLeaderboard>().textTable.transform;
         Assert.Equal(new[]
         {
             "<color=\"lime\">1.P101</color>|<color=\"lime\">10</color>|<color=\"lime\">1010</color>",
@@ -56,8 +69,8 @@ public class LeaderboardTests : EngineTest
             "3.P99|9|990", "...||", "50.P52|5|520", "51.P51|5|510",
             "<color=\"red\">52.Player</color>|<color=\"red\">15</color>|<color=\"red\">500</color>",
             "53.P49|4|490", "54.P48|4|480"
-        }, Enumerable.Range(0, table.childCount).Select(i => string.Join("|", table.GetChild(i).GetComponentsInChildren<Text>().Select(t => t.text))));
-        Assert.False(table.GetChild(3).GetComponentInChildren<Image>().enabled);
+        }, Rows(panel));
+        Assert.False(panel.GetComponent<MultiplayerLeaderboard>().textTable.transform.GetChild(3).GetComponentInChildren<Image>().enabled);
         MultiplayerPanel.ShowLeaderboard();
         Assert.Same(panel, MultiplayerPanel.Instance);
 
@@ -78,6 +91,7 @@ public class LeaderboardTests : EngineTest
         MultiplayerPanel.CloseLeaderBoard();
         EngineHost.Frame();
         Assert.True(MultiplayerPanel.Instance == null);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     // Job 2: the panel's and a card's shares; Facebook answers cancelled, Twitter opens a tweet.
@@ -85,7 +99,8 @@ public class LeaderboardTests : EngineTest
     public void SharingHandsScoreAndCardToFacebookAndTwitter()
     {
         MenuScene scene = Scenes.Menu();
-        ShowBoard().Sharing();
+        AchievementsManager.AddXP(500);
+        ShowBoard(scene).Sharing();
         Assert.Equal("Your score 500", scene.sharing.titleText.text);
         scene.sharing.OnClick_Twitter();
         Assert.Equal(Tweet + "My%20score%20in%20this%20game%20500", EngineHost.OpenedURLs[0]);
@@ -113,8 +128,8 @@ public class LeaderboardTests : EngineTest
     public void AchievementsWindowShowsLevelAndProgress()
     {
         Application.systemLanguage = SystemLanguage.Russian;
-        Scenes.Menu();
-        MultiplayerPanel panel = ShowBoard();
+        AchievementsManager.AddXP(500);
+        MultiplayerPanel panel = ShowBoard(Scenes.Menu());
         AchievementsUI ui = new GameObject("Profile", typeof(AchievementsUI)).GetComponent<AchievementsUI>();
         ui.window = EngineHost.Add("Window", ui.transform, typeof(Canvas)).GetComponent<Canvas>();
         ui.levelText = EngineHost.Add("Level", ui.window.transform, typeof(Text)).GetComponent<Text>();
@@ -159,7 +174,7 @@ public class LeaderboardTests : EngineTest
         Assert.Throws<InvalidCastException>(() => new User(user.ToDictionary()));
     }
 
-    // Users' order: the best hundred, index 99 first place, reloaded afresh; the player's index by score.
+    // Users' order: the best hundred, index 99 first place, reloaded afresh; the player's index by score, within 2 to 97.
     [Fact]
     public void UsersKeepsBestHundredAndPlacesPlayerByScore()
     {
@@ -167,7 +182,7 @@ public class LeaderboardTests : EngineTest
         Users.Instance.ChangeTop(Users.Period.DAY);
         Users.Instance.ChangeTop(Users.Period.DAY);
         Assert.Equal(Enumerable.Range(2, 100).Select(i => "P" + i), Users.Instance.currentUsers.Select(u => u.name));
-        Assert.Equal(new[] { -1, 0, 48, 99 }, new[] { 19, 1, 485, 505 }.Select(xp =>
+        Assert.Equal(new[] { 2, 48, 97 }, new[] { 19, 485, 505 }.Select(xp =>
         {
             AchievementsManager.AddXP(xp);
             return Users.Instance.GetCurrentPositionRealPlayer();

@@ -186,6 +186,23 @@ public class MenuTests : EngineTest
         Assert.Empty(LocalNotification.Schedule);
     }
 
+    // The spinner turns at speed degrees per second and keeps time running while shown, even under the pause.
+    [Fact]
+    public void SpinnerTurnsAndRunsTimeUnderThePause()
+    {
+        MenuScene menu = Scenes.Menu();
+        menu.appInfo.Pause = true;
+        UIRotateSprite spinner = EngineHost.Add("Spinner", menu.mainMenu.transform, typeof(RectTransform), typeof(UIRotateSprite)).GetComponent<UIRotateSprite>();
+        spinner.speed = new Vector3(0f, 0f, 45f);
+        Assert.False(menu.appInfo.Pause);
+        EngineHost.Run(1f);
+        menu.appInfo.Pause = true;
+        EngineHost.Frame();
+        Assert.False(menu.appInfo.Pause);
+        EngineHost.Run(1f);
+        Assert.Equal(90f, spinner.transform.eulerAngles.z, 3);
+    }
+
     private static int[] Shown(UITank card)
     {
         List<int> shown = new List<int>();

@@ -51,12 +51,14 @@ namespace Multiplayer
 
         /// <summary>
         /// The player's index in currentUsers by score: the last user whose score is not above the
-        /// player's, whom the player's own row stands in for.
+        /// player's, whom the player's own row stands in for. It is kept within 2 to 97, the places
+        /// the table can show with two rows on each side: a player below the list stands at the
+        /// lowest, one at the top at the highest.
         /// </summary>
         public int GetCurrentPositionRealPlayer()
         {
             int score = ScoreRealUser;
-            return currentUsers.FindLastIndex(user => user.score <= score);
+            return Mathf.Clamp(currentUsers.FindLastIndex(user => user.score <= score), 2, 97);
         }
     }
 }
