@@ -37,6 +37,8 @@ public class Game : MonoBehaviour
             m_indexModel = managerMainPlayer.GetIndexModel(level);
             m_model = managerMainPlayer.GetModel(level, Users.NickNameRealUser, managerMainPlayer.transform);
         }
+        // The rows' upgrades before the model is enabled, so it starts at its full health.
+        performancePanel.OnChange();
         m_model.SetActive(true);
         AchievementsManager.OnLevelUp += OnLevelUp;
     }

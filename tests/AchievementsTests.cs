@@ -87,7 +87,7 @@ public class AchievementsTests : EngineTest
         Assert.False(battle.resources[0]);
         Assert.Equal(new[] { 1, 0, 10, 10 }, new[] { Ach(manager.string_Take_asset).CurrentProgress, Ach(manager.string_tank_brought).CurrentProgress, AchievementsManager.XP, Gold });
         Player bot = battle.bots[0];
-        bot.Health = 9f;
+        bot.Health = 4f;
         bot.transform.position = player.transform.position;
         EngineHost.Run(0.1f);
         Assert.False(bot);

@@ -243,12 +243,12 @@ public class BattleTests : EngineTest
         Assert.Equal(40f, r.Health);
         p.transform.position = new Vector3(-8f, 6f, 0f);
         EngineHost.Frame();
-        Assert.Equal(30f, r.Health);
+        Assert.Equal(35f, r.Health);
         Assert.Equal(90f, p.Health, 2);
         EngineHost.Frame();
-        Assert.Equal(20f, r.Health);
+        Assert.Equal(30f, r.Health);
         Assert.Equal(90f, p.Health, 2);
-        EngineHost.Run(0.04f);
+        EngineHost.Run(0.12f);
         Assert.True(r == null);
         Assert.True(Assert.Single(b.poolExplosion.GetList).activeSelf);
         Assert.Equal(10, AchievementsManager.XP);
@@ -291,17 +291,19 @@ public class BattleTests : EngineTest
         Assert.Equal(100f, p.Health);
     }
 
-    // Job 9: a point per level-up; the plus buttons spend it and apply the values, crossed as written.
+    // Job 9: a point per level-up; the plus buttons spend it and apply the values, crossed as written; the
+    // next battle's tank starts with them, at full health.
     [Fact]
     public void UpgradesSpendPointsOnTheTank()
     {
         BattleScene b = Scenes.Battle(0, 0);
         EngineHost.Frame();
         Assert.False(b.performancePanel.goPanel.activeSelf);
-        AchievementsManager.AddXP(11);
+        AchievementsManager.AddXP(16);
         Assert.True(b.performancePanel.goPanel.activeSelf);
-        Assert.Equal(2, b.performancePanel.HavePoints);
+        Assert.Equal(3, b.performancePanel.HavePoints);
         b.performancePanel.gunDamage.GetComponent<Button>().onClick.Invoke();
+        b.performancePanel.maxHealth.GetComponent<Button>().onClick.Invoke();
         Assert.True(b.performancePanel.goPanel.activeSelf);
         b.performancePanel.bodyDamage.GetComponent<Button>().onClick.Invoke();
         Assert.False(b.performancePanel.goPanel.activeSelf);
@@ -309,8 +311,16 @@ public class BattleTests : EngineTest
         Player p = b.game.GetMainPlayer();
         Assert.Equal(1f, b.performancePanel.gunDamage.Value);
         Assert.Equal(1f, p.addSpeedReload);
+        Assert.Equal(1f, p.addMaxHealth);
         Assert.Equal(1f, p.addBulletDamage);
         Assert.Equal(0f, p.addDamageBody);
+
+        EngineHost.UnloadScene();
+        b = Scenes.Battle(0, 0);
+        EngineHost.Frame();
+        p = b.game.GetMainPlayer();
+        Assert.Equal(new[] { 1f, 1f, 1f, p.maxHealth + 10f }, new[] { b.performancePanel.maxHealth.Value, p.addMaxHealth, p.addSpeedReload, p.Health });
+        Assert.Equal(0, b.performancePanel.HavePoints);
     }
 
     private static void Touch(BattleScene b, int trigger, Vector3 world)

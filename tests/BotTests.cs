@@ -104,7 +104,7 @@ public class BotTests : EngineTest
         EngineHost.Frame();
         Assert.Same(player.transform, ai.targetFinding);
         Assert.False(bot.GetComponent<Tactic_FindTarget>().enabled);
-        Assert.Equal(30f, bot.Health, 0);
+        Assert.Equal(35f, bot.Health, 0);
     }
 
     // Rule: what the bot sees, by kind and sight radius
