@@ -19,6 +19,11 @@ public class LevelPanel : MonoBehaviour {
 
     }
 
+    private void OnDestroy()
+    {
+        AchievementsManager.OnLevelUp -= OnLevelUp;
+    }
+
     private void OnLevelUp(int level)
     {
         // Deactivating then reactivating restarts the animator from its first state on every

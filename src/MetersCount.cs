@@ -35,6 +35,7 @@ public class MetersCount : MonoBehaviour
     private void OnDisable()
     {
         Calculate();
+        listPosition.Clear();
     }
 
     void Update()
@@ -69,9 +70,9 @@ public class MetersCount : MonoBehaviour
             Vector2 v2 = new Vector2(listPosition[i + 1].x, listPosition[i + 1].y);
             distance += Vector3.Distance(v1, v2);
         }
-        // Cleared before reporting: a report can raise a level-up that swaps the model, whose
-        // disable calls this again.
-        listPosition.Clear();
+        // All but the last sample go before reporting, so the next total starts where this one
+        // ends: a report can raise a level-up that swaps the model, whose disable calls this again.
+        listPosition.RemoveRange(0, Mathf.Max(listPosition.Count - 1, 0));
         // Only the whole part is reported and the fraction carries over; 2.7 reports 2 and keeps
         // 0.7.
         int killKilo = Mathf.FloorToInt(distance);

@@ -34,6 +34,12 @@ public class PerformancePanel : MonoBehaviour {
         AchievementsManager.OnLevelUp += OnLevelUp;
         goPanel.SetActive(false);
     }
+
+    private void OnDestroy()
+    {
+        AchievementsManager.OnLevelUp -= OnLevelUp;
+    }
+
     /// <summary>
     /// Each level-up adds one point and opens the panel; the goPanel check skips this once the
     /// panel object has been destroyed.

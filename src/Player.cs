@@ -127,8 +127,8 @@ public class Player : MonoBehaviour
     private Transform informationPanel;
 
     /// <summary>
-    /// Each tank creates its own health and name panel under paretnUIForSlider; it is hidden on
-    /// disable and destroyed with the tank.
+    /// Each tank creates its own health and name panel under paretnUIForSlider; it is shown on
+    /// enable, hidden on disable and destroyed with the tank.
     /// </summary>
     private void Awake()
     {
@@ -192,6 +192,7 @@ public class Player : MonoBehaviour
         // Resets the collision timer so a re-enabled tank takes no contact damage for the first
         // 0.2 s.
         lastTime_StayCollision = Time.time;
+        informationPanel.gameObject.SetActive(true);
 
         if (isExclusive)
         {
@@ -235,6 +236,11 @@ public class Player : MonoBehaviour
         if (informationPanel)
         {
             Destroy(informationPanel.gameObject);
+        }
+        AchievementsManager.OnLevelUp -= OnLevelUp;
+        if (GameMenu.Instance)
+        {
+            GameMenu.Instance.OnReplaySuccess -= OnReplay;
         }
     }
 
@@ -385,9 +391,8 @@ public class Player : MonoBehaviour
         {
             Player player1 = collider.GetComponent<Player>();
 
-            // This uses this tank's isExclusive but the attacker's addDamageBody, while the Stay
-            // handler uses the attacker's isExclusive; the two handlers can deal different damage.
-            Health -= player1.damageBody + (isExclusive ? 20f : player1.addDamageBody);
+            // The attacker's body damage, as in the Stay handler.
+            Health -= player1.damageBody + (player1.isExclusive ? 20f : player1.addDamageBody);
 
             if (Health <= 0)
             {

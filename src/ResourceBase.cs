@@ -152,6 +152,9 @@ public class ResourceBase : MonoBehaviour
     /// </summary>
     public void User_OnCollisionStay2D(Collider2D collider)
     {
+        // Already run down and waiting for Destroy at the frame's end: it pays only once.
+        if (Health <= 0f)
+            return;
         // Если прикоснулся ПЕРСОНАЖЕМ, стоим изменяем жизнь
         if (collider.CompareTag(strPlayer) || collider.CompareTag(strPlayerBot))
         {
@@ -181,6 +184,9 @@ public class ResourceBase : MonoBehaviour
     /// </summary>
     public void User_OnCollisionEnter2D(Collider2D collider)
     {
+        // Already run down and waiting for Destroy at the frame's end: it pays only once.
+        if (Health <= 0f)
+            return;
         if (collider.CompareTag(strBullet))
         {
             var curr = collider.GetComponent<Bullet>();

@@ -69,6 +69,7 @@ public class Tactic_Rotate : MonoBehaviour
 			if (!m_tactic_Persecution.enabled)
 			{
 				// Сбрасываем все настройки тактики.
+				lastTime = 0f;
 				m_AIBot.targetFinding = null;
 
 				// ВЫКЛЮЧАЕМ эту тактику

@@ -21,9 +21,7 @@ public class UIRotateSprite : MonoBehaviour
 
     private void OnDisable()
     {
-        // Reading timeScale and writing it back leaves it unchanged, so time stays at 1 after
-        // disabling.
-        lastTimeScale = Time.timeScale;
+        // Gives back the time scale saved on enable, or 1 if a pause was undone meanwhile.
         Time.timeScale = lastTimeScale;
     }
 

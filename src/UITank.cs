@@ -96,8 +96,7 @@ public class UITank : MonoBehaviour
     }
     private void Start()
     {
-        // Subscribed on a static event and never unsubscribed here, so the handler keeps this card
-        // alive after it is destroyed.
+        // A static event: OnDestroy unsubscribes.
         Shop.onBuySuccess += OnBuyItem;
 
         // Если значение не было задано, ЗАДАЕМ ЕГО
@@ -112,6 +111,11 @@ public class UITank : MonoBehaviour
             IsBuyItem = false;
         }
     }
+    private void OnDestroy()
+    {
+        Shop.onBuySuccess -= OnBuyItem;
+    }
+
     private void OnEnable()
     {
         // Если лок-объект, то говорим, что пока он недоступен
@@ -206,12 +210,12 @@ public class UITank : MonoBehaviour
                     currentIndexTank = indexBuyTank;
                     managerMainPlayer.GetModel(indexBuyTank).gameObject.SetActive(true);
                 }
+            }
 
-                // Если находимся на локе, и кнопка апого-уровня активна, но уровень уже достиг 99, кнопку прячем
-                if (!isLockItem && btnLvlUp && btnLvlUp.IsActive() && AchievementsManager.CurrentLvl >= 99)
-                {
-                    btnLvlUp.gameObject.SetActive(false);
-                }
+            // Once the card is open, its level-up button hides at level 99.
+            if (!isLockItem && btnLvlUp && btnLvlUp.IsActive() && AchievementsManager.CurrentLvl >= 99)
+            {
+                btnLvlUp.gameObject.SetActive(false);
             }
         }
     }

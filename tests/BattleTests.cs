@@ -199,7 +199,8 @@ public class BattleTests : EngineTest
         Assert.True(p.gameObject.activeSelf);
     }
 
-    // Health cap (exclusive +200), the bar over the tank, regeneration and LowHealth.
+    // Health cap (exclusive +200), the bar over the tank and its panel shown again on enable, regeneration and
+    // LowHealth.
     [Fact]
     public void HealthIsCappedAndShown()
     {
@@ -227,6 +228,10 @@ public class BattleTests : EngineTest
         p.isExclusive = true;
         p.Health = 1000f;
         Assert.Equal(300f, p.Health);
+        p.gameObject.SetActive(false);
+        Assert.False(panel.gameObject.activeSelf);
+        p.gameObject.SetActive(true);
+        Assert.True(panel.gameObject.activeSelf);
     }
 
     // Job 6: a resource loses health to bullets and tanks, explodes at zero and pays who destroyed it.
@@ -292,7 +297,7 @@ public class BattleTests : EngineTest
     }
 
     // Job 9: a point per level-up; the plus buttons spend it and apply the values, crossed as written; the
-    // next battle's tank starts with them, at full health.
+    // next battle's tank starts with them, at full health, and its level-up pays one point.
     [Fact]
     public void UpgradesSpendPointsOnTheTank()
     {
@@ -321,6 +326,8 @@ public class BattleTests : EngineTest
         p = b.game.GetMainPlayer();
         Assert.Equal(new[] { 1f, 1f, 1f, p.maxHealth + 10f }, new[] { b.performancePanel.maxHealth.Value, p.addMaxHealth, p.addSpeedReload, p.Health });
         Assert.Equal(0, b.performancePanel.HavePoints);
+        AchievementsManager.AddXP(10);
+        Assert.Equal(1, b.performancePanel.HavePoints);
     }
 
     private static void Touch(BattleScene b, int trigger, Vector3 world)

@@ -70,7 +70,7 @@ public class MenuTests : EngineTest
     }
 
     // The shop: opened by its buttons; an unpaid purchase changes nothing, a paid one opens the
-    // Tank1 card only, and it stays open in a new scene.
+    // Tank1 card only, and it stays open in a new scene, where Tank2 is bought.
     [Fact]
     public void ShopOpensAndOnlyPaidPurchaseOpensItsCard()
     {
@@ -127,6 +127,8 @@ public class MenuTests : EngineTest
         Assert.True(menu.cards[2].btnLvlUp.gameObject.activeSelf);
         menu.mainMenu.ShopButton_OnClick();
         Assert.True(menu.shop.gameObject.activeSelf);
+        menu.items[1].OnClick_Buy();
+        Assert.True(menu.cards[2].openItem.activeSelf);
     }
 
     // In-game notifications: six presets; time 0 stays until a click, the flag closes on click.
@@ -186,7 +188,8 @@ public class MenuTests : EngineTest
         Assert.Empty(LocalNotification.Schedule);
     }
 
-    // The spinner turns at speed degrees per second and keeps time running while shown, even under the pause.
+    // The spinner turns at speed degrees per second and keeps time running while shown, even under the pause,
+    // which hiding it gives back.
     [Fact]
     public void SpinnerTurnsAndRunsTimeUnderThePause()
     {
@@ -196,6 +199,9 @@ public class MenuTests : EngineTest
         spinner.speed = new Vector3(0f, 0f, 45f);
         Assert.False(menu.appInfo.Pause);
         EngineHost.Run(1f);
+        spinner.gameObject.SetActive(false);
+        Assert.True(menu.appInfo.Pause);
+        spinner.gameObject.SetActive(true);
         menu.appInfo.Pause = true;
         EngineHost.Frame();
         Assert.False(menu.appInfo.Pause);

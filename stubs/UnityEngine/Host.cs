@@ -423,7 +423,7 @@ namespace UnityEngine
                 Send(component, "OnDestroy", null);
             component.m_destroyed = true;
             if (!(component is Transform))
-                component.gameObject.m_components.Remove(component);
+                component.m_gameObject.m_components.Remove(component);
         }
     }
 }

@@ -5,6 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+
     public class Object
     {
         internal bool m_destroyed;
@@ -124,6 +131,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (m_destroyed)
+                throw new MissingReferenceException("The GameObject " + name + " has been destroyed.");
             if (m_active == value)
                 return;
             m_active = value;
@@ -250,14 +259,20 @@ namespace UnityEngine
         internal bool m_enabledCalled;
         internal bool m_started;
 
+        // As in the engine, a destroyed component no longer reaches its object.
         public GameObject gameObject
         {
-            get { return m_gameObject; }
+            get
+            {
+                if (m_destroyed)
+                    throw new MissingReferenceException("The " + GetType().Name + " has been destroyed.");
+                return m_gameObject;
+            }
         }
 
         public Transform transform
         {
-            get { return m_gameObject.transform; }
+            get { return gameObject.transform; }
         }
 
         public override string name
