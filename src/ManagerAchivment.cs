@@ -45,7 +45,7 @@ public class ManagerAchivment : MonoBehaviour {
     /// Computed once and cached, using -1 as the "not yet computed" marker: 0.01 * 99^4 + 495 =
     /// 960596.01 + 495 = 961091.01.
     /// </summary>
-    private float GetAllmaxXP()
+    private float GetAllMaxXP()
     {
         if(m_allXP == -1)
         {
@@ -80,7 +80,7 @@ public class ManagerAchivment : MonoBehaviour {
     /// and XP (10 * multipleXP each); with the defaults that is 1000 XP.
     /// </summary>
     [ContextMenu("Add xp")]
-    public void DebugAdXP()
+    public void DebugAddXP()
     {
         for (int i = 0; i < countXP_debg; i++)
         {

@@ -27,7 +27,7 @@ public class Tactic_FindTarget : MonoBehaviour
     private void Start()
     {
         // Получаем случайную точку
-        wayPosition = aiBot.field.GetRundomPoint();
+        wayPosition = aiBot.field.GetRandomPoint();
 
         // Определяем в какую сторону смотреть
         Vector3 target = wayPosition - transform.position;
@@ -57,7 +57,7 @@ public class Tactic_FindTarget : MonoBehaviour
             if (Vector3.Distance(transform.position, wayPosition) <= 1f)
             {
                 // Достаем следующую точку и определеяем направление куда смотреть
-                wayPosition = aiBot.field.GetRundomPoint();
+                wayPosition = aiBot.field.GetRandomPoint();
 
                 // Определяем в какую сторону смотреть
                 Vector3 target = wayPosition - transform.position;

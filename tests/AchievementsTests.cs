@@ -33,7 +33,7 @@ public class AchievementsTests : EngineTest
         manager.OnBuyExclusiveTank2();
         Assert.Equal(new[] { 500, 250 }, new[] { AchievementsManager.XP, Gold });
         // 10 rounds of 10 tanks: FUNCTION targets 5, 20, 45, 80 are paid, 125 is next.
-        manager.DebugAdXP();
+        manager.DebugAddXP();
         Achievement tanks = Ach(manager.string_tank_brought);
         Assert.Equal(new[] { 100, 4, 125, 1650, 400 }, new[] { tanks.CurrentProgress, tanks.currentLevel, tanks.MaxProgress, AchievementsManager.XP, Gold });
         Assert.Equal("125 tanks are brought down", tanks.Description);

@@ -166,7 +166,7 @@ public class BotTests : EngineTest
         Vector2 min = new Vector2(1000f, 1000f), max = Vector2.zero;
         for (int i = 0; i < 1000; i++)
         {
-            Vector3 p = field.GetRundomPoint();
+            Vector3 p = field.GetRandomPoint();
             Assert.Equal(3f, p.z);
             Assert.InRange(p.x, 95f, 105f);
             Assert.InRange(p.y, 48f, 52f);

@@ -102,7 +102,7 @@ namespace ObleRex.Shooter.Managers
         /// <summary>
         /// Counts only live, self-active instances; destroyed entries are skipped.
         /// </summary>
-        public int GetActiveObjecst()
+        public int GetActiveObjects()
         {
             int kill = 0;
             foreach (GameObject item in m_listGameObjects)
