@@ -78,11 +78,11 @@ public class ManagerMainPlayer : MonoBehaviour {
         List<LevelData> listLevel = new List<LevelData>();
         foreach (string item in levels)
         {
-            string[] argues = item.Split(',');
-            string[] argLev = argues[0].Split('-');
+            string[] args = item.Split(',');
+            string[] argLev = args[0].Split('-');
             int minLevel = int.Parse(argLev[0]);
             int maxLevel = int.Parse(argLev[1]);
-            int indexModel = int.Parse(argues[1]);
+            int indexModel = int.Parse(args[1]);
             listLevel.Add(new LevelData(minLevel, maxLevel, indexModel));
         }
 
@@ -106,18 +106,18 @@ public class ManagerMainPlayer : MonoBehaviour {
         }
     }
 
-    public GameObject GetModelFromCurrentLevel(out int indexSubling)
+    public GameObject GetModelFromCurrentLevel(out int indexSibling)
     {
         // CurrentLvl + 1 is shifted again inside GetIndexModel, so stored level 4 looks up 6 and
         // gives model 1.
         int index = GetIndexModel(AchievementsManager.CurrentLvl + 1);
-        indexSubling = index;
+        indexSibling = index;
         return transform.GetChild(index).gameObject;
     }
 
-    public GameObject GetModel(int indexSubling)
+    public GameObject GetModel(int indexSibling)
     {
-        return transform.GetChild(indexSubling).gameObject;
+        return transform.GetChild(indexSibling).gameObject;
     }
 
     /// <summary>
@@ -154,10 +154,10 @@ public class ManagerMainPlayer : MonoBehaviour {
     }
 
 
-    public GameObject GetModelByIndexExclusiveTank(int indexSubling, string namePlayer, Transform currentModel)
+    public GameObject GetModelByIndexExclusiveTank(int indexSibling, string namePlayer, Transform currentModel)
     {
 
-        Transform retValue = transform.GetChild(indexSubling);
+        Transform retValue = transform.GetChild(indexSibling);
         retValue.position = currentModel.position;
 
         GameObject panelTouch = GameObject.Find("PanelTouch");

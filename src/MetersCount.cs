@@ -75,11 +75,11 @@ public class MetersCount : MonoBehaviour
         listPosition.RemoveRange(0, Mathf.Max(listPosition.Count - 1, 0));
         // Only the whole part is reported and the fraction carries over; 2.7 reports 2 and keeps
         // 0.7.
-        int killKilo = Mathf.FloorToInt(distance);
-        if (killKilo > 0)
+        int wholeMeters = Mathf.FloorToInt(distance);
+        if (wholeMeters > 0)
         {
-            distance = distance - killKilo;
-            ManagerAchivment.instance.OnDriveMeters(killKilo);
+            distance = distance - wholeMeters;
+            ManagerAchivment.instance.OnDriveMeters(wholeMeters);
         }
     }
 }

@@ -32,7 +32,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 
 
-		int yourPlace = 100;
+		int countPlaces = 100;
 
 
 		List<User> users = Users.Instance.currentUsers;
@@ -67,14 +67,14 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				if (item.name == "Nick") {
 					// Colours mark the podium: lime for first, yellow for second, and third is
 					// uncoloured. Rich text must be enabled on the Text for the tags to render.
-					item.text = "<color=\"lime\">1."+users[yourPlace-1].name + "</color>";
+					item.text = "<color=\"lime\">1."+users[countPlaces-1].name + "</color>";
 				}
 
 				if (item.name == "Levels") {
-					item.text = "<color=\"lime\">"+users[yourPlace-1].level + "</color>";
+					item.text = "<color=\"lime\">"+users[countPlaces-1].level + "</color>";
 				}
 				if (item.name == "Score") {
-					item.text = "<color=\"lime\">"+users[yourPlace-1].score + "</color>";
+					item.text = "<color=\"lime\">"+users[countPlaces-1].score + "</color>";
 				}
 
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -103,14 +103,14 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				Debug.Log ("name:" + item.name);
 
 				if (item.name == "Nick") {
-					item.text = "<color=\"yellow\">2."+users [yourPlace - 2].name + "</color>";
+					item.text = "<color=\"yellow\">2."+users [countPlaces - 2].name + "</color>";
 				}
 
 				if (item.name == "Levels") {
-					item.text = "<color=\"yellow\">"+users [yourPlace - 2].level + "</color>";
+					item.text = "<color=\"yellow\">"+users [countPlaces - 2].level + "</color>";
 				}
 				if (item.name == "Score") {
-					item.text = "<color=\"yellow\">" + users[yourPlace-2].score + "</color>"; 
+					item.text = "<color=\"yellow\">" + users[countPlaces-2].score + "</color>"; 
 				}
 
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -137,15 +137,15 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
                 if (item.name == "Nick")
                 {
-                    item.text = "3." + users[yourPlace - 3].name;
+                    item.text = "3." + users[countPlaces - 3].name;
                 }
 
                 if (item.name == "Levels")
                 {
-                    item.text = "" + users[yourPlace - 3].level;
+                    item.text = "" + users[countPlaces - 3].level;
                 }
 				if (item.name == "Score") {
-					item.text = "" + users[yourPlace-3].score ;
+					item.text = "" + users[countPlaces-3].score ;
 				}
 
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -214,7 +214,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				if (item.name == "Nick") {
 					// Rows above the player come from higher indices: posR + 2 is labelled 100 -
 					// posR - 2.
-					item.text = (100-posR-2).ToString()+"."+users[posR+2].name;
+					item.text = (countPlaces-posR-2).ToString()+"."+users[posR+2].name;
 				}
 
 				if (item.name == "Levels") {
@@ -246,7 +246,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				Debug.Log ("name:" + item.name);
 
 				if (item.name == "Nick") {
-					item.text = (100-posR-1).ToString()+"."+users[posR +1].name;
+					item.text = (countPlaces-posR-1).ToString()+"."+users[posR +1].name;
 				}
 
 				if (item.name == "Levels") {
@@ -281,7 +281,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				if (item.name == "Nick") {
 					// The player's own row uses nickR, levelR and scoreR from Users rather than
 					// users[posR], in red.
-					item.text = "<color=\"red\">"+(100-posR).ToString()+"."+nickR+"</color>"; 
+					item.text = "<color=\"red\">"+(countPlaces-posR).ToString()+"."+nickR+"</color>"; 
 				}
 
 				if (item.name == "Levels") {
@@ -314,7 +314,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 				if (item.name == "Nick") {
 					// Rows below the player come from lower indices and get larger place numbers.
-					item.text = (100-posR+1).ToString()+"."+users[posR - 1].name;
+					item.text = (countPlaces-posR+1).ToString()+"."+users[posR - 1].name;
 				}
 
 				if (item.name == "Levels") {
@@ -346,7 +346,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 				Debug.Log ("name:" + item.name);
 
 				if (item.name == "Nick") {
-					item.text = (100-posR+2).ToString()+"."+users [posR - 2].name ;
+					item.text = (countPlaces-posR+2).ToString()+"."+users [posR - 2].name ;
 				}
 
 				if (item.name == "Levels") {

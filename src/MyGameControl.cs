@@ -5,7 +5,7 @@ public class MyGameControl : MonoBehaviour {
 	public ManagerMainPlayer managerMainPlayer_2;
 	public Transform trManagerBots_1;
 	public Transform trManagerBots_2;
-	int check;
+	int charNumber;
 	Game gameLink;
 
 	/// <summary>
@@ -18,22 +18,22 @@ public class MyGameControl : MonoBehaviour {
 		gameLink = GetComponentInParent<Game>();
 
 		//get info about chosen character
-		check = PlayerPrefs.GetInt("CharNumber");
+		charNumber = PlayerPrefs.GetInt("CharNumber");
 
 		// GetInt returns 0 when no choice was saved. That value and any other unknown value fall
 		// back to character 1.
-		if ( check != 1 && check != 2)
-			check =1;
+		if ( charNumber != 1 && charNumber != 2)
+			charNumber =1;
 
 		//connecting characters according to select switch off another characters
-		if( check == 1)
+		if( charNumber == 1)
 		{
 			gameLink.managerMainPlayer = managerMainPlayer_1;
 			gameLink.trManagerBots = trManagerBots_1;
 			managerMainPlayer_2.gameObject.SetActive(false);
 			trManagerBots_2.gameObject.SetActive(false);
 		}
-		if( check == 2)
+		if( charNumber == 2)
 		{
 			gameLink.managerMainPlayer = managerMainPlayer_2;
 			gameLink.trManagerBots = trManagerBots_2;

@@ -218,9 +218,9 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Keeps the pooled object's own z so effects stay on their rendering layer.
     /// </summary>
-    private Vector3 TranslateZPosition(Vector3 prefabPozition, Vector3 newPoition)
+    private Vector3 TranslateZPosition(Vector3 prefabPosition, Vector3 newPosition)
     {
-        return new Vector3(newPoition.x, newPoition.y, prefabPozition.z);
+        return new Vector3(newPosition.x, newPosition.y, prefabPosition.z);
     }
 
     private void OnDisable()
@@ -347,19 +347,19 @@ public class Player : MonoBehaviour
 
             // A bullet whose owner is gone or inactive counts as an anonymous kill, so no
             // experience is awarded.
-            bool bo = false;
+            bool isOwnerGone = false;
             if (bullet.owner == null)
             {
-                bo = true;
+                isOwnerGone = true;
             }
             else if (!bullet.owner.gameObject.activeSelf)
             {
-                bo = true;
+                isOwnerGone = true;
             }
 
             if (Health <= 0)
             {
-                if(bo)
+                if(isOwnerGone)
                 {
                     ChatDieFromBody();
                 }
@@ -389,15 +389,15 @@ public class Player : MonoBehaviour
         }
         else if (collider.CompareTag(tagPlayer) || collider.CompareTag(strPlayerBot))
         {
-            Player player1 = collider.GetComponent<Player>();
+            Player player = collider.GetComponent<Player>();
 
             // The attacker's body damage, as in the Stay handler.
-            Health -= player1.damageBody + (player1.isExclusive ? 20f : player1.addDamageBody);
+            Health -= player.damageBody + (player.isExclusive ? 20f : player.addDamageBody);
 
             if (Health <= 0)
             {
-                player1.GotExperiencePoints(true);
-                ChatDie(player1);
+                player.GotExperiencePoints(true);
+                ChatDie(player);
                 if (CompareTag(tagPlayer))
                 {
                     GameOver();
@@ -411,7 +411,7 @@ public class Player : MonoBehaviour
             }
             else
             {
-                OnAttack.Invoke(player1);
+                OnAttack.Invoke(player);
             }
         }
         else if (collider.CompareTag(strResource))

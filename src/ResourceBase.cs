@@ -95,12 +95,12 @@ public class ResourceBase : MonoBehaviour
     }
 
     //  Корректируем z координату
-    private Vector3 TranslateZPosition(Vector3 prefabPozition, Vector3 newPoition)
+    private Vector3 TranslateZPosition(Vector3 prefabPosition, Vector3 newPosition)
     {
         // Keeps the pooled prefab's own z so the explosion stays on its drawing layer and only
         // takes x and y from this object.
-        return new Vector3(newPoition.x, newPoition.y,
-            prefabPozition.z
+        return new Vector3(newPosition.x, newPosition.y,
+            prefabPosition.z
             );
     }
 
@@ -158,15 +158,15 @@ public class ResourceBase : MonoBehaviour
         // Если прикоснулся ПЕРСОНАЖЕМ, стоим изменяем жизнь
         if (collider.CompareTag(strPlayer) || collider.CompareTag(strPlayerBot))
         {
-            var  player_ = collider.GetComponent<Player> ();
+            var player = collider.GetComponent<Player> ();
             // The toucher must carry a Player component, since the tag check alone decides that it
             // is used here.
-            Health -= player_.damageBody + player_.addDamageBody;
+            Health -= player.damageBody + player.addDamageBody;
             if (Health <= 0)
             {
                 // Destroy only takes effect at the end of the frame, so Explosion can still read
                 // this object's position after it.
-                player_.GotExperiencePoints(false);
+                player.GotExperiencePoints(false);
                 Destroy(gameObject);
                 Explosion();
             }
@@ -189,12 +189,12 @@ public class ResourceBase : MonoBehaviour
             return;
         if (collider.CompareTag(strBullet))
         {
-            var curr = collider.GetComponent<Bullet>();
-            Health -= curr.damage;
+            var bullet = collider.GetComponent<Bullet>();
+            Health -= bullet.damage;
             if(Health <= 0f)
             {
                 // Experience goes to the tank that fired the bullet, not to the bullet.
-                curr.owner.GotExperiencePoints(false);
+                bullet.owner.GotExperiencePoints(false);
                 Explosion();
                 Destroy(gameObject);
             }
@@ -202,11 +202,11 @@ public class ResourceBase : MonoBehaviour
         else // Если прикоснулся ПЕРСОНАЖЕМ, только один раз нюансь жизнь
         if (collider.CompareTag(strPlayer) || collider.CompareTag(strPlayerBot))
         {
-            var player_ = collider.GetComponent<Player>();
-            Health -= player_.damageBody + player_.addDamageBody;
+            var player = collider.GetComponent<Player>();
+            Health -= player.damageBody + player.addDamageBody;
             if (Health <= 0)
             {
-                player_.GotExperiencePoints(false);
+                player.GotExperiencePoints(false);
                 Destroy(gameObject);
                 Explosion();
             }

@@ -70,14 +70,14 @@ public class Tactic_FindTarget : MonoBehaviour
             aiBot.FillListWhichSee(listGos, true, true, true);
 
             // Определяем ближайшего
-            GameObject target_ = aiBot.GetNearest(listGos);
+            GameObject nearest = aiBot.GetNearest(listGos);
 
             // Если присутствует ближайший, цель найдена
-            if (target_ != null)
+            if (nearest != null)
             {
                 // Disabling only stops this tactic; which tactic comes next is decided outside
                 // this class.
-                aiBot.targetFinding = target_.transform;
+                aiBot.targetFinding = nearest.transform;
 
                 // Заканчиваем этот тактику
                 this.enabled = false;

@@ -19,11 +19,11 @@ public class Tactic_RunAway : MonoBehaviour
     public float speed = 1f;             // Скорость убегания, но пручательный
     public float distanceRun = 10f;      // До какой точке мы побежим
     public Vector3 currentPosition;      // Где мы стоим
-    private List<GameObject> witchPlayersSee = new List<GameObject>(); // Кого мы видим
+    private List<GameObject> whichPlayersSee = new List<GameObject>(); // Кого мы видим
 
     private AIBot  m_aiBot;              // Что нужно боту
     private Player m_player;             // Инфа о Боту
-    private bool   iSowSomePlayer;       // Видим ли мы кого-то
+    private bool   iSeeSomePlayer;       // Видим ли мы кого-то
 
     /// <summary>
     /// ДЛя того чтобы, быстро реагировать на бега
@@ -50,10 +50,10 @@ public class Tactic_RunAway : MonoBehaviour
         // Определяем список игроков которых мы видим
         if (m_aiBot.ISeeSomePlayer())
         {
-            m_aiBot.FillListWhichSee(witchPlayersSee, true, false, true);
-            if(witchPlayersSee.Count > 0)
+            m_aiBot.FillListWhichSee(whichPlayersSee, true, false, true);
+            if(whichPlayersSee.Count > 0)
             {
-                wayPosition = GetPosition(witchPlayersSee);
+                wayPosition = GetPosition(whichPlayersSee);
                 isFindingPoint = true;
             }
         }
@@ -107,12 +107,12 @@ public class Tactic_RunAway : MonoBehaviour
             if (m_aiBot.ISeeSomePlayer())
             {
                 // Определяем игроковМЫ ВИДИМ И ИГРОКОВ и БОТОВ, чтобы убегать от различных представителей
-                m_aiBot.FillListWhichSee(witchPlayersSee, true, false, true);
+                m_aiBot.FillListWhichSee(whichPlayersSee, true, false, true);
 
                 // Если видим игроков, определяем точку куда нам из убегания
-                if (witchPlayersSee.Count > 0)
+                if (whichPlayersSee.Count > 0)
                 {
-                    wayPosition = GetPosition(witchPlayersSee);
+                    wayPosition = GetPosition(whichPlayersSee);
                     isFindingPoint = true;
                 }
             }
@@ -144,18 +144,18 @@ public class Tactic_RunAway : MonoBehaviour
     }
 
     // Определяем куда бежать, задаем координ до точек
-    private Vector3 GetPosition(List<GameObject> witchPlayersSee)
+    private Vector3 GetPosition(List<GameObject> whichPlayersSee)
     {
         // The zero vector is returned with isFindingPoint still set to true, so an empty list
         // would send the bot toward the origin.
-        if(witchPlayersSee.Count == 0)
+        if(whichPlayersSee.Count == 0)
         {
             print("Список пуст");
             return Vector3.zero;
         }
 
         // Определяем ближайшую цель
-        GameObject go = m_aiBot.GetNearest(witchPlayersSee);
+        GameObject go = m_aiBot.GetNearest(whichPlayersSee);
         if(go == null)
         {
             print("Нет игрока поблизости");

@@ -200,8 +200,8 @@ public class UITank : MonoBehaviour
 
                     // Каждый раз когда включаем объект, сбрасываем модели танков
                     Transform trans = managerMainPlayer.transform;
-                    int count_ = trans.childCount;
-                    for (int i = 0; i < count_; i++)
+                    int count = trans.childCount;
+                    for (int i = 0; i < count; i++)
                     {
                         trans.GetChild(i).gameObject.SetActive(false);
                     }

@@ -38,7 +38,7 @@ public class UserInputController : MonoBehaviour
 
     private Player player;
 
-    private Vector3 engles;
+    private Vector3 angles;
     private float z;
 
     private bool isTouchDownState;
@@ -68,9 +68,9 @@ public class UserInputController : MonoBehaviour
              * Рассчитываем сколько нужно крутиться
              */
             // Смотреть в этом направлении
-            engles = transform.eulerAngles;
-            engles.z = Mathf.MoveTowardsAngle(engles.z, z, Time.deltaTime * speedAngle);
-            transform.eulerAngles = engles;
+            angles = transform.eulerAngles;
+            angles.z = Mathf.MoveTowardsAngle(angles.z, z, Time.deltaTime * speedAngle);
+            transform.eulerAngles = angles;
             player.Shot();
         }
 
@@ -110,9 +110,9 @@ public class UserInputController : MonoBehaviour
 
 
                 // Смотреть в этом направлении
-                engles = transform.eulerAngles;
-                engles.z = Mathf.MoveTowardsAngle(engles.z, z, Time.deltaTime * speedAngle);
-                transform.eulerAngles = engles;
+                angles = transform.eulerAngles;
+                angles.z = Mathf.MoveTowardsAngle(angles.z, z, Time.deltaTime * speedAngle);
+                transform.eulerAngles = angles;
                 player.Shot();
             }
         }
@@ -139,10 +139,10 @@ public class UserInputController : MonoBehaviour
 
         // Определяем на какое расстояние нам нужно перемести камеру
         Vector3 cameraPosition = m_camera.transform.position;
-        Vector2 delta = ((PointerEventData)baseEventData).position;
+        Vector2 pointerPosition = ((PointerEventData)baseEventData).position;
         // The depth passed to ScreenToWorldPoint is the camera-to-tank y difference, so the setup
         // assumes the camera is placed along y.
-        Vector3 end = m_camera.ScreenToWorldPoint(new Vector3(delta.x, delta.y, cameraPosition.y - from.y));
+        Vector3 end = m_camera.ScreenToWorldPoint(new Vector3(pointerPosition.x, pointerPosition.y, cameraPosition.y - from.y));
 
 
         // Определяем угол, куда смотреть

@@ -104,15 +104,15 @@ namespace ObleRex.Shooter.Managers
         /// </summary>
         public int GetActiveObjects()
         {
-            int kill = 0;
+            int count = 0;
             foreach (GameObject item in m_listGameObjects)
             {
                 if (item != null && item.activeSelf)
                 {
-                    kill++;
+                    count++;
                 }
             }
-            return kill;
+            return count;
         }
     }
 }
