@@ -135,11 +135,11 @@ public class Achievement
         get
         {
             // Any nonzero stored value reads as true.
-            return (PlayerPrefs.GetInt("AchReward_" + id, 0) == 0) ? false : true;
+            return PlayerPrefs.GetInt("AchReward_" + id, 0) != 0;
         }
         set
         {
-            PlayerPrefs.SetInt("AchReward_" + id, (value == true ? 1 : 0));
+            PlayerPrefs.SetInt("AchReward_" + id, value ? 1 : 0);
         }
     }
 
@@ -147,17 +147,17 @@ public class Achievement
     /// Progress which must complete to unlock achievement.
     /// </summary>
     [XmlIgnore]
-    public int MaxProgress { get { return (repeated == true ? nextProgress : maxProgress); } }
+    public int MaxProgress { get { return (repeated ? nextProgress : maxProgress); } }
 
     /// <summary>
     /// Returns amount of XP which is rewarded after achievement unlocking.
     /// </summary>
-    public int RewardedXP { get { return (repeated == true ? nextXP : rewardedXP); } }
+    public int RewardedXP { get { return (repeated ? nextXP : rewardedXP); } }
 
     /// <summary>
     /// Return amount of coins which is rewarded after achievement unlocking.
     /// </summary>
-    public int RewardedGold { get { return (repeated == true ? nextGold : rewardedGold); } }
+    public int RewardedGold { get { return (repeated ? nextGold : rewardedGold); } }
 
     /// <summary>
     /// Returns true if achievement was unlocked, false - if now.
@@ -169,7 +169,7 @@ public class Achievement
         {
             // For a repeated MANUAL achievement past the last entry of achLevels, MaxProgress is
             // 0, so non-negative progress reads as unlocked.
-            return (CurrentProgress >= MaxProgress) ? true : false;
+            return CurrentProgress >= MaxProgress;
         }
     }
     #endregion

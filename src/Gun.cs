@@ -7,7 +7,7 @@ using ObleRex.Shooter.Managers;
 /// </summary>
 public class Gun : MonoBehaviour {
 
-    public ObleRex.Shooter.Managers.PoolGameObjects bullets;
+    public PoolGameObjects bullets;
     public float scaleBullet = 1f;
     public int countShot;
     private bool isRepeatShot;

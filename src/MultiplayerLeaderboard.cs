@@ -51,7 +51,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 		// Loaded from a Resources folder. Its child Text objects are matched by the names "Nick",
 		// "Levels" and "Score", and any other child keeps its prefab text.
 		GameObject tempLine = Resources.Load("LineLeaderBoard") as GameObject;
-		GameObject objLinePanel = Instantiate(tempLine) as GameObject;
+		GameObject objLinePanel = Instantiate(tempLine);
 
 		if (tempLine != null)
 		{
@@ -93,7 +93,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine1 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine1 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine1.transform.localScale = new Vector3 (1f,1f,1f);
@@ -125,7 +125,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine2 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine2 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine2.transform.localScale = new Vector3 (1f,1f,1f);
@@ -161,7 +161,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine3 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine3 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine3.transform.localScale = new Vector3 (1f,1f,1f);
@@ -202,7 +202,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 		#region for
 
 
-		GameObject tempLine4 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine4 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine4.transform.localScale = new Vector3 (1f,1f,1f);
@@ -236,7 +236,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine5 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine5 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine5.transform.localScale = new Vector3 (1f,1f,1f);
@@ -269,7 +269,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine6 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine6 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine6.transform.localScale = new Vector3 (1f,1f,1f);
@@ -303,7 +303,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine7 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine7 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine7.transform.localScale = new Vector3 (1f,1f,1f);
@@ -336,7 +336,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		#region for
 
-		GameObject tempLine8 = Instantiate(tempLine) as GameObject;
+		GameObject tempLine8 = Instantiate(tempLine);
 		if (tempLine != null) {
 			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
 			tempLine8.transform.localScale = new Vector3 (1f,1f,1f);

@@ -42,11 +42,10 @@ public class MultiplayerPanel : MonoBehaviour {
 		{
 			// For an active prefab, Instantiate runs Awake at once, which sets Instance and canvas
 			// before SetToFront below.
-			MultiplayerPanel tempLine = Resources.Load<MultiplayerPanel>(PREFAB_NAME);
-			if (tempLine != null)
+			MultiplayerPanel prefab = Resources.Load<MultiplayerPanel>(PREFAB_NAME);
+			if (prefab != null)
 			{
-				MultiplayerPanel temp = Instantiate(tempLine) as MultiplayerPanel;
-				Instance = temp;
+				Instance = Instantiate(prefab);
 			}
 			else
 				Debug.LogError("[MultiplayerPanel] Missing prefab");

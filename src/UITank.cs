@@ -143,8 +143,7 @@ public class UITank : MonoBehaviour
         GameObject go = null;
         // currentIndexTank is written by each of these calls; for open cards the later call
         // replaces the model and the index.
-        var value = managerMainPlayer.IsShowBuyTank(out currentIndexTank);
-        if (value)
+        if (managerMainPlayer.IsShowBuyTank(out currentIndexTank))
         {
             go = managerMainPlayer.GetModel(indexBuyTank);
         }

@@ -39,9 +39,7 @@ namespace ObleRex.Shooter.Managers
 
         public GameObject CreateNoActiveObject(Transform newParent = null)
         {
-            GameObject retValue = null;
-
-            retValue = Instantiate<GameObject>(goPrefab);
+            GameObject retValue = Instantiate<GameObject>(goPrefab);
             retValue.transform.SetParent(newParent == null ? transform : newParent);
             m_listGameObjects.Add(retValue);
             return retValue;
