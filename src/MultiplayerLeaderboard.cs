@@ -55,8 +55,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		if (tempLine != null)
 		{
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			objLinePanel.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			objLinePanel.transform.localScale = Vector3.one;
 			Text[] textArray = objLinePanel.GetComponentsInChildren<Text>();
 			foreach (var item in textArray)
 			{
@@ -77,8 +77,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "<color=\"lime\">"+users[countPlaces-1].score + "</color>";
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				objLinePanel.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				objLinePanel.transform.localScale = Vector3.one;
 
 			}
 			// Rows appear in the order they are parented, so the order of these blocks is the
@@ -95,8 +95,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine1 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine1.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine1.transform.localScale = Vector3.one;
 			Text[] textArray1 = tempLine1.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray1) {
 				Debug.Log ("item" + item);
@@ -113,8 +113,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "<color=\"yellow\">" + users[countPlaces-2].score + "</color>"; 
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine1.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine1.transform.localScale = Vector3.one;
 
 			}
 			tempLine1.transform.SetParent (textTable.transform);
@@ -127,8 +127,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine2 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine2.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine2.transform.localScale = Vector3.one;
 			Text[] textArray2 = tempLine2.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray2) {
 				Debug.Log ("item" + item);
@@ -148,8 +148,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "" + users[countPlaces-3].score ;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine2.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine2.transform.localScale = Vector3.one;
 
 			}
 			tempLine2.transform.SetParent (textTable.transform);
@@ -163,8 +163,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine3 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine3.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine3.transform.localScale = Vector3.one;
 			Text[] textArray3 = tempLine3.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray3) {
 				Debug.Log ("item" + item);
@@ -187,8 +187,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = string.Empty ;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine3.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine3.transform.localScale = Vector3.one;
 
 
 			}
@@ -204,8 +204,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine4 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine4.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine4.transform.localScale = Vector3.one;
 			Text[] textArray4 = tempLine4.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray4) {
 				Debug.Log ("item" + item);
@@ -224,8 +224,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "" +users[posR +2].score ;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine4.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine4.transform.localScale = Vector3.one;
 
 
 			}
@@ -238,8 +238,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine5 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine5.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine5.transform.localScale = Vector3.one;
 			Text[] textArray5 = tempLine5.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray5) {
 				Debug.Log ("item" + item);
@@ -256,8 +256,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "" + users[posR + 1].score ;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine5.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine5.transform.localScale = Vector3.one;
 
 
 			}
@@ -271,8 +271,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine6 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine6.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine6.transform.localScale = Vector3.one;
 			Text[] textArray6 = tempLine6.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray6) {
 				Debug.Log ("item" + item);
@@ -291,8 +291,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "<color=\"red\">" + scoreR + "</color>";
 				}
 				
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine6.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine6.transform.localScale = Vector3.one;
 
 			}
 			tempLine6.transform.SetParent (textTable.transform);
@@ -305,8 +305,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine7 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine7.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine7.transform.localScale = Vector3.one;
 			Text[] textArray7 = tempLine7.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray7) {
 				Debug.Log ("item" + item);
@@ -324,8 +324,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "" + users [posR - 1].score;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine7.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine7.transform.localScale = Vector3.one;
 
 
 			}
@@ -338,8 +338,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 
 		GameObject tempLine8 = Instantiate(tempLine);
 		if (tempLine != null) {
-			tempLine.transform.localScale = new Vector3 (1f,1f,1f);
-			tempLine8.transform.localScale = new Vector3 (1f,1f,1f);
+			tempLine.transform.localScale = Vector3.one;
+			tempLine8.transform.localScale = Vector3.one;
 			Text[] textArray8 = tempLine8.GetComponentsInChildren<Text> ();
 			foreach (var item in textArray8) {
 				Debug.Log ("item" + item);
@@ -356,8 +356,8 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 					item.text = "" + users [posR - 2].score ;
 				}
 
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
-				tempLine8.transform.localScale = new Vector3 (1f,1f,1f);
+                item.transform.localScale = Vector3.one;
+				tempLine8.transform.localScale = Vector3.one;
 
 
 			}
@@ -369,7 +369,7 @@ public class MultiplayerLeaderboard : MonoBehaviour {
 		// SetParent keeps world scale by default, so a parent's scale can change a row's local
 		// scale. This resets the direct children of this object to 1.
 		for (int i = 0; i < this.gameObject.transform.childCount; i++) {
-			this.gameObject.transform.GetChild (i).localScale = new Vector3(1f,1f,1f); 
+			this.gameObject.transform.GetChild (i).localScale = Vector3.one; 
 		}
 	
 	}

@@ -115,7 +115,7 @@ public class Tactic_Rotate : MonoBehaviour
 
 			// ВРАЩАЕМСЯ ВОКРУГ Цели
 			// Rotation the player/object around point.
-			transform.RotateAround(m_AIBot.targetFinding.position, new Vector3(0.0f, 0.0f, 1.0f), Time.deltaTime * speedRoration);
+			transform.RotateAround(m_AIBot.targetFinding.position, Vector3.forward, Time.deltaTime * speedRoration);
 
 			// Смотрим только на игрока
 			Vector3 target = m_AIBot.targetFinding.position - transform.position;
